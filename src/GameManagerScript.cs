@@ -10,7 +10,8 @@ public class GameManagerScript : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        
+        // Time.time runs on across scene loads, so the delays start from now.
+        delayM = delayP = Time.time;
     }
 
     // Update is called once per frame

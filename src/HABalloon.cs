@@ -18,6 +18,8 @@ public class HABalloon : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        CheckGravity();
+
         if (Input.GetKeyDown(KeyCode.UpArrow) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began))
         {
             if (canfly)
