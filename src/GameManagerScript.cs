@@ -28,7 +28,7 @@ public class GameManagerScript : MonoBehaviour
         {
             // Each case spawns a mountain with a coin at the same x, placed above that mountain's
             // top.
-            int i = Random.Range(0, 4);
+            int i = Random.Range(0, 3);
             switch (i)
             {
                 case 0:

@@ -53,8 +53,8 @@ public class HABalloon : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D col)
     {
         // On a mountain the balloon drops for 2 seconds without thrust before removal. Score and
-        // achievements are reported on the same frame.
-        if(col.gameObject.tag == "Mountain")
+        // achievements are reported once, on the same frame.
+        if(canfly && col.gameObject.tag == "Mountain")
         {
             canfly = false;
             Destroy(gameObject, 2f);
@@ -65,7 +65,7 @@ public class HABalloon : MonoBehaviour
             FindObjectOfType<AudioManager>().Play("Grounded");
         }
 
-        if(col.gameObject.tag == "Plane")
+        if(canfly && col.gameObject.tag == "Plane")
         {
             Destroy(gameObject);
             Destroy(col.gameObject);

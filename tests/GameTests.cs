@@ -115,9 +115,9 @@ public class GameTests
                 seen[g] = at.x;
             }
         }
-        // About 60 draws of which a quarter spawn nothing, and a plane each 5 s with its sound.
+        // A mountain each 2 s, and a plane each 5 s with its sound.
         int planes = seen.Keys.Count(g => g.name == "Plane");
-        Assert.InRange(seen.Keys.Count(g => g.name == "Mountain"), 30, 57);
+        Assert.Equal(62, seen.Keys.Count(g => g.name == "Mountain"));
         Assert.InRange(planes, 24, 25);
         Assert.Equal(planes, Said().Split("sound: Plane").Length - 1);
     }
@@ -151,10 +151,11 @@ public class GameTests
         Assert.Contains(Reports(10) + "sound: Grounded", Said());
         Assert.Contains("shows: try page, continue button |", Command("wait 0"));
 
-        UIManager.instance.points = 11;
-        Object.Instantiate(Spawner.mountain[2], Balloon.transform.position, Quaternion.identity);
+        // Later contacts while it drops report nothing more.
+        foreach (GameObject obstacle in new[] { Spawner.mountain[2], Spawner.plane })
+            Object.Instantiate(obstacle, Balloon.transform.position, Quaternion.identity);
         Command("wait 0");
-        Assert.Contains("Play Games: achievement ACHIEVEMENT_GOLDEN_BALLOON_ID +5", Said());
+        Assert.DoesNotContain("Play Games", Said());
         Command("wait 1.8");
         Assert.NotNull(Balloon);
         Command("wait 0.2");
@@ -165,12 +166,13 @@ public class GameTests
     public void APlaneBlowsUpWithTheBalloon()
     {
         Command("play");
+        UIManager.instance.points = 11;
         GameObject plane = CrashInto(Spawner.plane);
         Assert.Null(Balloon);
         Assert.DoesNotContain(plane, Engine.scene);
         GameObject explosion = Assert.Single(Engine.scene, g => g.name == "Explosion");
         Assert.Equal(plane.transform.position.y, explosion.transform.position.y, 0.1f);
-        Assert.Contains(Reports(0) + "sound: Blast", Said());
+        Assert.Contains(Reports(11) + "Play Games: achievement ACHIEVEMENT_GOLDEN_BALLOON_ID +5\nsound: Blast", Said());
         Assert.Contains("shows: try page, continue button |", Command("wait 0.9"));
         Assert.Contains(explosion, Engine.scene);
         Command("wait 0.2");
