@@ -26,7 +26,7 @@ public class AudioManager : MonoBehaviour
     public void Play(string name)
     {
         // Names must match a Sounds entry exactly, and matching is case-sensitive.
-        Sounds s = Array.Find(sounds, sounds => sounds.name == name);
+        Sounds s = Array.Find(sounds, sound => sound.name == name);
         s.source.Play();
     }
 }

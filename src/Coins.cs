@@ -3,7 +3,7 @@ using UnityEngine;
 public class Coins : MonoBehaviour
 {
     private float delay;
-    private bool Do;
+    private bool isNarrow;
 
     // Start is called before the first frame update
     void Start()
@@ -27,15 +27,15 @@ public class Coins : MonoBehaviour
     /// </summary>
     void RotateCoin()
     {
-        if (Do)
+        if (isNarrow)
         {
             transform.localScale = new Vector3(0.06f, 0.06f, 0f);
-            Do = false;
+            isNarrow = false;
         }
         else
         {
             transform.localScale = new Vector3(0.04f, 0.06f, 0f);
-            Do = true;
+            isNarrow = true;
         }
     }
 }
