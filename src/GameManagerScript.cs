@@ -28,8 +28,7 @@ public class GameManagerScript : MonoBehaviour
         {
             // Each case spawns a mountain with a coin at the same x, placed above that mountain's
             // top.
-            int i = Random.Range(0, 3);
-            switch (i)
+            switch (Random.Range(0, 3))
             {
                 case 0:
                     Instantiate(mountain[0], new Vector3(3.7f, -2.45f, 0f), Quaternion.identity);
